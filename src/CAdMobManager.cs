@@ -73,6 +73,7 @@ public class CAdMobManager : MonoBehaviour
 
         RequestBanner();
         RequestInterstitial();
+        InitRewardedVideo();
 
     }
 
