@@ -69,15 +69,15 @@ namespace UnityEngine {
         }
     }
 
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Impulse }
 
     /// <summary>An impulse changes the velocity by force / mass; each frame gravity pulls the body down.</summary>
     public class Rigidbody2D : Component {
         public float mass = 1, gravityScale = 1;
-        public Vector2 velocity;
+        Vector2 velocity;
 
         public void AddForce(Vector2 force, ForceMode2D mode) {
-            velocity = velocity + force / mass * (mode == ForceMode2D.Impulse ? 1 : Time.deltaTime);
+            velocity = velocity + force / mass;
         }
 
         internal void Simulate() {

@@ -50,9 +50,7 @@ namespace UnityEngine {
             File.WriteAllLines(FilePath, values.Select(p => p.Key + "\t" + p.Value));
         }
 
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-        public static void SetFloat(string key, float value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, value); }
 
         public static int GetInt(string key, int defaultValue = 0) {

@@ -170,12 +170,12 @@ public class GameTests : IDisposable {
 
         GameScene.Drag(2, 0, 1);
         Assert.Equal(BramerexGameManager.GameState.gameover, BramerexGameManager.instance.gameState);
-        int filled = FilledCount();
+        bool moved = false;
+        GameScene.Drag(0, 0, 2, () => moved = Vector2.Distance(big.transform.position, big.assignedSpawnPoint.transform.position) > 0);
+        Assert.False(moved);
         Host.Step(70);
         Assert.True(Active("GameOverPopup"));
         Assert.False(GameStateSerializer.HasToResumeGameState);
-        GameScene.Drag(0, 0, 2);
-        Assert.Equal(filled, FilledCount());
     }
 
     [Fact]
@@ -299,8 +299,6 @@ public class GameTests : IDisposable {
         Click("SettingsSound");
         Assert.True(SoundsManager.audioEnabled);
         Assert.Contains("[audio] music unmuted", output.ToString());
-        Click("SettingsClose");
-        Assert.False(Active("SettingsWindow"));
     }
 
     [Fact]
@@ -318,15 +316,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job11to13_ShareLeaderboardRateSocialReview() {
-        PlayerPrefs.SetInt("scoreBest", 40);
-        foreach (string button in new[] { "Rate", "Leaderboard", "Facebook", "Twitter", "Email" }) {
-            Click(button);
-        }
-        string[] handedOn = output.ToString().Split('\n').Where(l => l.StartsWith("[url]") || l.StartsWith("[leaderboard]")).ToArray();
-        Assert.Equal(new[] { "[url] market://details?id=com.example.blockpuzzle", "[leaderboard] best-scores reported 40", "[leaderboard] shown: best-scores 40",
-            "[url] https://www.facebook.com/example", "[url] https://twitter.com/example", "[url] mailto:support@example.com" }, handedOn);
-
+    public void Job11_ShareHandsScreenshotAndText() {
         PlayWithoutTutorial();
         BramerexGameManager.instance.StartCoroutine(BramerexGameManager.instance.GameOver(0));
         Host.Step(30);
@@ -334,6 +324,32 @@ public class GameTests : IDisposable {
         string path = Path.Combine(Application.persistentDataPath, "screenshot.png");
         Assert.Contains("[share] Download now on the appstore! " + path, output.ToString());
         Assert.True(File.Exists(path));
+    }
+
+    [Fact]
+    public void Job12_LeaderboardReportsBestScore_RateOpensStore() {
+        PlayerPrefs.SetInt("scoreBest", 40);
+        Click("Leaderboard");
+        Click("Rate");
+        Assert.Contains("[leaderboard] best-scores reported 40\n[leaderboard] shown: best-scores 40", output.ToString());
+        Assert.Contains("[url] market://details?id=com.example.blockpuzzle", output.ToString());
+    }
+
+    [Fact]
+    public void Job13_SocialButtons_ReviewHidesPanelWhileHeld_SettingsOpenClose() {
+        foreach (string button in new[] { "Facebook", "Twitter", "Email" }) {
+            Click(button);
+        }
+        Assert.Equal(new[] { "[url] https://www.facebook.com/example", "[url] https://twitter.com/example", "[url] mailto:support@example.com" },
+            output.ToString().Split('\n').Where(l => l.StartsWith("[url]")));
+        Click("Settings");
+        Assert.True(Active("SettingsWindow"));
+        Click("SettingsClose");
+        Assert.False(Active("SettingsWindow"));
+
+        PlayWithoutTutorial();
+        BramerexGameManager.instance.StartCoroutine(BramerexGameManager.instance.GameOver(0));
+        Host.Step(30);
         bool panelHidden = false;
         Assert.True(GameScene.Press("Review", () => panelHidden = !Active("Panel")));
         Assert.True(panelHidden && Active("Panel"));
