@@ -106,6 +106,21 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
+    public void Rule_DragKeepsFingerToShapeOffset() {
+        PlayWithoutTutorial();
+        Offer("Horizontal x2", null, null);
+        Vector3 secondPiece = TetrimoSpawner.instance.spawnedTetrimos[0].tetrimoPieces[1].transform.position;
+        Host.Touch(0, TouchPhase.Began, Camera.main.WorldToScreenPoint(secondPiece));
+        Host.Step();
+        Vector3 target = Camera.main.WorldToScreenPoint(Cell(4, 3).transform.position);
+        Host.Touch(0, TouchPhase.Moved, target);
+        Host.Step();
+        Host.Touch(0, TouchPhase.Ended, target);
+        Host.Step();
+        Assert.True(Cell(4, 2).isFilled && Cell(4, 3).isFilled);
+    }
+
+    [Fact]
     public void Rule_DropOnTakenCellIsRefused() {
         PlayWithoutTutorial();
         Offer("Horizontal x2", null, null);
@@ -233,7 +248,11 @@ public class GameTests : IDisposable {
         Assert.False(BannerShown());
         Assert.True(Cell(5, 3).graphicWhenIlluminated.enabled && Cell(5, 0).isFilled);
         Assert.Null(TetrimoSpawner.instance.spawnedTetrimos[0]);
-        GameScene.Drag(1, 5, 3);
+        Canvas inGame = GUIManager.instance.inGameGUI.GetComponent<Canvas>();
+        Assert.Equal(0, inGame.sortingOrder);
+        bool handShown = true;
+        GameScene.Drag(1, 5, 3, () => handShown = Active("TutorialHand"));
+        Assert.False(handShown);
         Assert.Equal(0, FilledCount());
         Host.Step(70);
         Assert.True(Active("RowCompleted"));
@@ -252,6 +271,7 @@ public class GameTests : IDisposable {
         Assert.All(real, t => Assert.True(t.gameObject.activeSelf));
         Assert.Equal(0, FilledCount());
         Assert.True(BannerShown());
+        Assert.Equal(5, inGame.sortingOrder);
 
         Launch();
         Click("Play");
