@@ -265,19 +265,16 @@ namespace UnityEngine {
         public static void print(object message) { Debug.Log(message); }
     }
 
-    public class YieldInstruction {
+    public class WaitForEndOfFrame {
     }
 
-    public class WaitForEndOfFrame : YieldInstruction {
-    }
-
-    public class WaitForSeconds : YieldInstruction {
+    public class WaitForSeconds {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
     /// <summary>A running coroutine; nested IEnumerators run on its stack.</summary>
-    public sealed class Coroutine : YieldInstruction {
+    public sealed class Coroutine {
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitFor;
