@@ -70,6 +70,7 @@ public class GameOverPopup : MonoBehaviour
             t += Time.deltaTime * 5.0f;
             yield return new WaitForEndOfFrame();
         }
+        renderer.SetAlpha(alphaAfterFade);
     }
 
 

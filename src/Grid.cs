@@ -44,10 +44,9 @@ public class Grid : MonoBehaviour {
     }
 	
     public void GenerateGrid() {
-        // rows holds one set per column index and columns one per row index, so GenerateRow(i)
-        // writing rows[i] only stays in bounds when rowsCount equals columnsCount.
-        rows = Enumerable.Range(0, columnsCount).Select(i => new GridPiecesSet(columnsCount, GridPiecesSet.Type.row)).ToArray();
-        columns = Enumerable.Range(0, rowsCount).Select(i => new GridPiecesSet(rowsCount, GridPiecesSet.Type.column)).ToArray();
+        // rows holds one set per row index and columns one per column index.
+        rows = Enumerable.Range(0, rowsCount).Select(i => new GridPiecesSet(columnsCount, GridPiecesSet.Type.row)).ToArray();
+        columns = Enumerable.Range(0, columnsCount).Select(i => new GridPiecesSet(rowsCount, GridPiecesSet.Type.column)).ToArray();
         gridPieces = new List<GridPiece>();
         for (int i = 0; i < rowsCount; i++) {
             GenerateRow(i);

@@ -117,6 +117,7 @@ public class InputHandler : MonoBehaviour {
             else {
                 SoundsManager.instance.PlayMoveFailed();
                 tetrimoToMove.StopDrag();
+                ok = false;
                 StartCoroutine(Setok());                
                 // A rejected drop sends the shape back over 0.2 s, and input reopens after the
                 // same delay.

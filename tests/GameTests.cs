@@ -146,6 +146,12 @@ public class GameTests : IDisposable {
         Assert.Equal(10, PlayerPrefs.GetInt("scoreBest"));
         Launch();
         Assert.Equal(10, ScoreHandler.instance.highScore);
+
+        Grid.instance.rowsCount = 3;
+        Grid.instance.GenerateGrid();
+        Grid.instance.rows[2].gridPieces.ToList().ForEach(p => p.SetFilled(true));
+        Grid.instance.CleanCompletedRowsAndColumns();
+        Assert.Equal(0, FilledCount());
     }
 
     [Fact]
