@@ -1,8 +1,6 @@
 using UnityEngine;
 
 public class GridPiecesContainer : MonoBehaviour {
-    public GridPiecesContainer() {
-    }
 	// Use this for initialization
 	void Start () {
 		

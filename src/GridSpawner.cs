@@ -4,8 +4,6 @@ using UnityEngine;
 /// Holds no behaviour; the grid is built by Grid itself.
 /// </summary>
 public class GridSpawner : MonoBehaviour {
-    public GridSpawner() {
-    }
     // Use this for initialization
     void Start () {
 		

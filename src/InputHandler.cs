@@ -13,8 +13,6 @@ public class InputHandler : MonoBehaviour {
     /// drag.
     /// </summary>
     public static int touch_Id = -1;
-    public InputHandler() {
-    }
 
     private void Awake() {
         print("Awake:  InputHandler ");  
