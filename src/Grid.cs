@@ -57,7 +57,6 @@ public class Grid : MonoBehaviour {
     }
 
     void GenerateRow(int rowsIndex) {
-        GridPiece gridPiece = null;
         for (int i = 0; i < columnsCount; i++) {
 
             GridPiece groundPiece = Instantiate(this.gridPiece.gameObject).GetComponent<GridPiece>();
@@ -78,7 +77,6 @@ public class Grid : MonoBehaviour {
             // gridPieces order is row by row, left to right; saved configurations are matched back
             // to cells by this index.
             gridPieces.Add(groundPiece);
-            gridPiece = groundPiece.GetComponent<GridPiece>();
         }
     }
 
@@ -194,7 +192,6 @@ public class Grid : MonoBehaviour {
         }
         rd2d.mass = 1.5f;
         rd2d.gravityScale = 1.6f;
-        float tempYForceModify = rd.Next(-2, 2);
         // An upward impulse against the gravity scale makes the pop-up rise then fall while it
         // fades.
         rd2d.AddForce(new Vector2(0, 8), ForceMode2D.Impulse);
