@@ -73,7 +73,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job1_LaunchShowsMainMenu_PlayStartsNewBoard() {
+    public void LaunchShowsMainMenu_PlayStartsNewBoard() {
         Assert.True(Active("MainMenu"));
         Assert.False(Active("InGame"));
         PlayWithoutTutorial();
@@ -85,7 +85,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job2_DragPreviewsThenPlaces_DropOffBoardSlidesBack() {
+    public void DragPreviewsThenPlaces_DropOffBoardSlidesBack() {
         PlayWithoutTutorial();
         Offer("Horizontal x2", "Square x1", null);
         bool previewed = false;
@@ -106,7 +106,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Rule_DragKeepsFingerToShapeOffset() {
+    public void DragKeepsFingerToShapeOffset() {
         PlayWithoutTutorial();
         Offer("Horizontal x2", null, null);
         Vector3 secondPiece = TetrimoSpawner.instance.spawnedTetrimos[0].tetrimoPieces[1].transform.position;
@@ -121,7 +121,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Rule_DropOnTakenCellIsRefused() {
+    public void DropOnTakenCellIsRefused() {
         PlayWithoutTutorial();
         Offer("Horizontal x2", null, null);
         Cell(3, 4).SetFilled(true);
@@ -132,7 +132,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job3_FullRowClears_ScoreCountsUp_BestScoreKept() {
+    public void FullRowClears_ScoreCountsUp_BestScoreKept() {
         PlayWithoutTutorial();
         Offer("Square x1", "Square x1", null);
         Fill((r, c) => r == 0 && c != 9);
@@ -155,7 +155,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Rule_RowAndColumnClearedTogetherScore20() {
+    public void RowAndColumnClearedTogetherScore20() {
         PlayWithoutTutorial();
         Offer("Square x1", "Square x1", null);
         Fill((r, c) => (r == 2 || c == 7) && !(r == 2 && c == 7));
@@ -166,7 +166,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job4_NewSetOfThreeAfterAllUsed() {
+    public void NewSetOfThreeAfterAllUsed() {
         PlayWithoutTutorial();
         Offer("Square x1", "Square x1", "Square x1");
         GameScene.Drag(0, 0, 0);
@@ -179,7 +179,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job5_GameOverWhenNothingFits_DimsStopsInputShowsPopup() {
+    public void GameOverWhenNothingFits_DimsStopsInputShowsPopup() {
         PlayWithoutTutorial();
         Offer("Square x3", "Square x1", "Square x1");
         Fill((r, c) => r % 3 == 2 && c % 3 == 2);
@@ -200,7 +200,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job6_SavedAfterMove_ResumedExactlyOnNextLaunch_RestartDropsIt() {
+    public void SavedAfterMove_ResumedExactlyOnNextLaunch_RestartDropsIt() {
         PlayWithoutTutorial();
         Offer("L Left - Up x3", "Vertical x2", "Square x1");
         GameScene.Drag(0, 3, 3);
@@ -221,7 +221,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job7_PauseResume_RestartShowsInterstitialOnlyMidGame_HomeReloads() {
+    public void PauseResume_RestartShowsInterstitialOnlyMidGame_HomeReloads() {
         PlayWithoutTutorial();
         Click("Pause");
         Assert.True(Active("PausePopup"));
@@ -246,7 +246,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job8_TutorialOnFirstGameOnly_ThroughBothTutorials() {
+    public void TutorialOnFirstGameOnly_ThroughBothTutorials() {
         Click("Play");
         Tetrimo[] real = TutorialManager.instance.latestTetrimoSpawnerConfiguration;
         Assert.True(TutorialManager.instance.isShowingTutorial);
@@ -285,7 +285,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Rule_TutorialRefusesUnlitCellsAndOtherSlots_SkipEndsIt() {
+    public void TutorialRefusesUnlitCellsAndOtherSlots_SkipEndsIt() {
         Click("Play");
         Tetrimo[] real = TutorialManager.instance.latestTetrimoSpawnerConfiguration;
         GameScene.Drag(1, 0, 0);
@@ -303,7 +303,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job9_SoundOffKeptAndMutesMusic_MusicSurvivesReload() {
+    public void SoundOffKeptAndMutesMusic_MusicSurvivesReload() {
         Click("Sound");
         Assert.False(SoundsManager.audioEnabled);
         Assert.Equal("0", PlayerPrefs.GetString("audioEnabled"));
@@ -328,7 +328,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job10_BannerInGame_RewardedVideo_DisableAdsKept() {
+    public void BannerInGame_RewardedVideo_DisableAdsKept() {
         PlayWithoutTutorial();
         Assert.True(BannerShown());
         CAdMobManager.s_oAdMobManager.RequestRewardBasedVideo();
@@ -342,7 +342,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job11_ShareHandsScreenshotAndText() {
+    public void ShareHandsScreenshotAndText() {
         PlayWithoutTutorial();
         BramerexGameManager.instance.StartCoroutine(BramerexGameManager.instance.GameOver(0));
         Host.Step(30);
@@ -353,7 +353,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job12_LeaderboardReportsBestScore_RateOpensStore() {
+    public void LeaderboardReportsBestScore_RateOpensStore() {
         PlayerPrefs.SetInt("scoreBest", 40);
         Click("Leaderboard");
         Click("Rate");
@@ -362,7 +362,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job13_SocialButtons_ReviewHidesPanelWhileHeld_SettingsOpenClose() {
+    public void SocialButtons_ReviewHidesPanelWhileHeld_SettingsOpenClose() {
         foreach (string button in new[] { "Facebook", "Twitter", "Email" }) {
             Click(button);
         }
